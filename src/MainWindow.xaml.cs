@@ -1,5 +1,5 @@
 using Torritix.FlashUtility.GUI.ViewModels;
-using Torritix.FlashUtility.Interop.COMInterop;
+using static Torritix.FlashUtility.Interop.COMInterop;
 using System;
 using System.Windows;
 using System.Threading;

@@ -8,11 +8,9 @@ using System.ComponentModel;
 using System.Threading;
 using Torritix.Clarity;
 using Torritix.Clarity.MVVM;
-using Torritix.FlashUtility.CommandLine.Common.Commands;
 using Torritix.FlashUtility.Core;
 using Torritix.FlashUtility.ComponentInformation;
-using Torritix.FlashUtility.Interop.Commands;
-using Torritix.FlashUtility.Interop.COMInterop;
+using static Torritix.FlashUtility.Interop.COMInterop;
 
 namespace Torritix.FlashUtility.GUI.ViewModels
 {

@@ -6,7 +6,6 @@ using Torritix.FlashUtility.GUI.ViewModels;
 using Torritix.FlashUtility.Core;
 using System.Windows.Media.Animation;
 using System.Runtime.CompilerServices;
-using Torritix.Clarity.Extensions;
 using System.Windows.Threading;
 
 namespace Torritix.FlashUtility.GUI.Views

@@ -6,7 +6,6 @@ using Torritix.FlashUtility.Interop;
 using System.Windows.Media.Animation;
 using System.Windows.Automation;
 using Torritix.Clarity.Controls;
-using Torritix.Clarity.Extensions;
 using System.Windows.Controls.Primitives;
 
 namespace Torritix.FlashUtility.GUI.Views

@@ -6,7 +6,6 @@ using Torritix.FlashUtility.Core;
 using System.Threading;
 using Torritix.FlashUtility.Interop;
 using Torritix.Clarity.Controls;
-using Torritix.Clarity.Extensions;
 using System.Windows.Media.Animation;
 
 namespace Torritix.FlashUtility.GUI.Views
