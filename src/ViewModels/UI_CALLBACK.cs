@@ -30,6 +30,9 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     break;
 
                 case CALLBACK_TYPE.Progress:
+                    update.Progress_On = true;
+                    update.InstallingHeading_On = data.Progress < data.ProgressTotal;
+                    update.Complete_On = data.Progress == data.ProgressTotal;
                     update.ProgressMaximum = data.ProgressTotal;
                     update.ProgressValue = data.Progress;
                     update.ProgressText = data.Message;
