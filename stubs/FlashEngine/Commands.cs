@@ -133,17 +133,17 @@ namespace Torritix.FlashUtility.Core
 
         public string GetApplicationTitle()
         {
-            return String(1);
+            return Text(1);
         }
 
         public string GetFlashUtilityHeader()
         {
-            return String(2);
+            return Text(2);
         }
 
         public string GetFlashUtilityDescription()
         {
-            return String(3);
+            return Text(3);
         }
 
         public List<ComponentInfoItem> GetComponentList()
@@ -151,14 +151,14 @@ namespace Torritix.FlashUtility.Core
             return Components.Select(c => new ComponentInfoItem { Index = c.Index, Name = c.Name, InstalledVersion = c.InstalledVersion, NewVersion = c.NewVersion }).ToList();
         }
 
-        private static string String(uint id)
+        private static string Text(uint id)
         {
             return (string)Machine.Elements("string").FirstOrDefault(s => (uint)s.Attribute("id") == id);
         }
 
         public static uint GetStringResource(uint id, ref string value)
         {
-            string found = String(id);
+            string found = Text(id);
             if (found == null)
             {
                 return NotFound;
