@@ -24,6 +24,12 @@ namespace Torritix.FlashUtility.GUI.Tests
             Assert.Equal("General close", help.localClose);
         }
 
+        [MainViewModelFact]
+        public void HelpDialogTitleIsTheEngineHeader()
+        {
+            Assert.Equal("Flash header", new CommandLineHelpViewModel().localHelpTitle);
+        }
+
         [Fact]
         public void SettingsDialogShowsTheEngineSettingsTexts()
         {

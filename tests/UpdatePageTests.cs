@@ -1,5 +1,7 @@
+using System.Linq;
 using Torritix.FlashUtility.GUI.ViewModels;
 using Xunit;
+using static Torritix.FlashUtility.Interop.COMInterop;
 
 namespace Torritix.FlashUtility.GUI.Tests
 {
@@ -30,6 +32,40 @@ namespace Torritix.FlashUtility.GUI.Tests
 
             Assert.Equal("Warning: ", update.localWarningLabelWithSpace);
             Assert.Equal("Warning:", update.localWarningLabel);
+        }
+
+        [MainViewModelFact]
+        public void HeaderFallsBackToTheEngineHeaderWhereItsTextIsMissing()
+        {
+            Assert.Equal("Flash header", new UpdateViewModel().localFlashUtilityHeader);
+        }
+
+        [MainViewModelFact]
+        public void EngineReportsReachTheUpdatePage()
+        {
+            var callback = new UI_CALLBACK();
+            UpdateViewModel update = MainViewModel.Update;
+
+            var data = new FLASHCALLBACK_DATA { Type = CALLBACK_TYPE.ComponentList };
+            callback.Callback(ref data);
+            Assert.Equal(new[] { "Test BIOS", "Test Controller" }, update.ComponentList.Select(c => c.Name));
+
+            data = new FLASHCALLBACK_DATA { Type = CALLBACK_TYPE.ComponentStatus, Index = 1, Status = (uint)UpdateStatus.Updated };
+            callback.Callback(ref data);
+            Assert.Equal(UpdateStatus.NotAttempted, update.ComponentList[0].Status);
+            Assert.Equal(UpdateStatus.Updated, update.ComponentList[1].Status);
+
+            data = new FLASHCALLBACK_DATA { Type = CALLBACK_TYPE.Progress, Progress = 1, ProgressTotal = 2, Message = "Flashing" };
+            callback.Callback(ref data);
+            Assert.Equal(1, update.ProgressValue);
+            Assert.Equal(2, update.ProgressMaximum);
+            Assert.Equal("Flashing", update.ProgressText);
+            Assert.True(update.InstallingHeading_On);
+            Assert.False(update.Complete_On);
+
+            data = new FLASHCALLBACK_DATA { Type = CALLBACK_TYPE.ErrorMessage, Message = "Wrong password" };
+            callback.Callback(ref data);
+            Assert.Equal("Wrong password", update.ErrorMessage);
         }
     }
 }

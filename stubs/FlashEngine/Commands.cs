@@ -1,8 +1,9 @@
 // Stand-in for the flash engine (Torritix.FlashUtility.Core), which talks to the machine's firmware.
 // It simulates a machine described in SimulatedMachine.xml beside the program: its system values,
-// BIOS password, image, firmware components and the engine's string table. The system values and
-// strings are read from the file at each call; the components, the password and the options are
-// read once and then changed by the simulated flash process. The power state comes from Windows.
+// BIOS password, image, firmware components and the engine's string table. The system values, the
+// password and the strings are read from the file at each call; the components and the options are
+// read once and then changed by the simulated flash process and the GUI. The power state comes from
+// Windows.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -133,17 +134,17 @@ namespace Torritix.FlashUtility.Core
 
         public string GetApplicationTitle()
         {
-            return Text(1);
+            return Value("title");
         }
 
         public string GetFlashUtilityHeader()
         {
-            return Text(2);
+            return Value("header");
         }
 
         public string GetFlashUtilityDescription()
         {
-            return Text(3);
+            return Value("description");
         }
 
         public List<ComponentInfoItem> GetComponentList()
