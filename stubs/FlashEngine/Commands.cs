@@ -307,7 +307,7 @@ namespace Torritix.FlashUtility.Core
                 Report(callback, ref data, CALLBACK_TYPE.ComponentStatus, item.Index, newer.Contains(item) ? StatusLoaded : StatusSkipped);
             }
 
-            bool onAdapter = SystemInformation.PowerStatus.PowerLineStatus == PowerLineStatus.Online;
+            bool onAdapter = new Commands().IsSystemPowerAdapterConnected();
             Report(callback, ref data, CALLBACK_TYPE.WarningMessage, message: newer.Count > 0 && !onAdapter ? Message("connectAdapter") : string.Empty);
             Report(callback, ref data, CALLBACK_TYPE.InfoMessage, message: newer.Count > 0 ? Message("updateAvailable") : Message("upToDate"));
             if (newer.Count == 0)
