@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Torritix.FlashUtility.GUI.ViewModels;
 using Xunit;
@@ -38,6 +40,36 @@ namespace Torritix.FlashUtility.GUI.Tests
         public void HeaderFallsBackToTheEngineHeaderWhereItsTextIsMissing()
         {
             Assert.Equal("Flash header", new UpdateViewModel().localFlashUtilityHeader);
+        }
+
+        [MainViewModelFact]
+        public void HeaderEnabledNotifiesItsNewValueAndTheIdleStateFollowsIt()
+        {
+            UpdateViewModel update = MainViewModel.Update;
+            var notified = new List<bool>();
+            var idle = new List<bool>();
+            update.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(UpdateViewModel.Header_Enabled))
+                {
+                    notified.Add(update.Header_Enabled);
+                }
+            };
+            EventHandler<BoolEvent> onUpdating = (sender, e) => idle.Add(e.State);
+            MainViewModel.Updating += onUpdating;
+            try
+            {
+                update.Header_Enabled = false;
+                update.Header_Enabled = true;
+                update.Header_Enabled = true;
+            }
+            finally
+            {
+                MainViewModel.Updating -= onUpdating;
+            }
+
+            Assert.Equal(new[] { false, true, true }, notified);
+            Assert.Equal(new[] { false, true, true }, idle);
         }
 
         [MainViewModelFact]

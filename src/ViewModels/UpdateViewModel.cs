@@ -139,18 +139,17 @@ namespace Torritix.FlashUtility.GUI.ViewModels
               get { return header_Enabled; }
               set
               {
+                  header_Enabled = value;
                   RaisePropertyChanged(() => Header_Enabled);
 
                         if(header_Enabled == false)
                         {
-                            MainViewModel.NotUpdating(this, new BoolEvent(true));
+                            MainViewModel.NotUpdating(this, new BoolEvent(false));
                         }
                         else
                         {
-                            MainViewModel.NotUpdating(this, new BoolEvent(false));
+                            MainViewModel.NotUpdating(this, new BoolEvent(true));
                         }
-
-                        header_Enabled = value; 
 
                 }
         
