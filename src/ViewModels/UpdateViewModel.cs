@@ -1153,9 +1153,10 @@ namespace Torritix.FlashUtility.GUI.ViewModels
             // call to see the value the dispatcher leaves in it.
             Result = Commands.FlashProcessDispatcher(ref UpdateFlag, Callback, ref Context);
             MainWindow.ProcessFlag(ref UpdateFlag);
-            // The header and system-info pane come back only after ProcessFlag has returned.
+            // The header, the command settings and the system-info pane come back only after
+            // ProcessFlag has returned.
             MainViewModel.Update.Header_Enabled = true;
-            MainViewModel.Update.CommandSettings_Enabled = false;
+            MainViewModel.Update.CommandSettings_Enabled = true;
             MainViewModel.SideBar.SysInfo_On = true;
 
         }
