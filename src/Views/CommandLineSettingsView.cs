@@ -109,6 +109,13 @@ namespace Torritix.FlashUtility.GUI.Views
             // Clearing the cache makes the next read of Settings fetch the options back from Core.
             Settings = null;
 
+            // Options that Core rejects keep the window open, and no update starts.
+            if (Result != 0)
+            {
+                App.ShowWindowAlert("localApplicationActionError", MessageBoxImage.Error);
+                return;
+            }
+
             // The window closes before the update thread starts.
             Close();
 
