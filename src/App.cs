@@ -241,7 +241,7 @@ namespace Torritix.FlashUtility.GUI
                     break;
             }
 
-            Torritix_MessageBox.Show(title, text, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            Torritix_MessageBox.Show(title, text, MessageBoxButton.OK, msgBoxType);
         }
 
         public static void ShowWindowAlert(string resourceKey, MessageBoxImage msgBoxType = MessageBoxImage.Exclamation)
