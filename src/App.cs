@@ -191,7 +191,7 @@ namespace Torritix.FlashUtility.GUI
         {
             base.OnStartup(e);
 
-            _dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;//Statement
+            _dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
 
             try
             {

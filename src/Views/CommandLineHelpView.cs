@@ -16,11 +16,11 @@ namespace Torritix.FlashUtility.GUI.Views
         //Constructors
         public CommandLineHelpView()
         {
-            InitializeComponent();//Method call
+            InitializeComponent();
 
             // Binds to the view model held by MainViewModel, so every instance of this window
             // shares the same state.
-            DataContext = _vm;//Property
+            DataContext = _vm;
         }
 
         //methods

@@ -53,9 +53,9 @@ namespace Torritix.FlashUtility.GUI.Views
         //Constructors
         public CommandLineSettingsView()
         {
-            InitializeComponent();//Method call
+            InitializeComponent();
 
-            DataContext = _vm;//Property
+            DataContext = _vm;
 
             input_box.Text = Settings;
         }

@@ -22,11 +22,11 @@ namespace Torritix.FlashUtility.GUI.Views
         //Constructors
         public SideBarView()
         {
-            InitializeComponent();//Method call
+            InitializeComponent();
 
             // Shared SideBar view model from MainViewModel. RunFirstUpdate toggles its SysInfo_On
             // from a background thread.
-            DataContext = _vm;//Property
+            DataContext = _vm;
         }
 
         //methods
@@ -50,12 +50,12 @@ namespace Torritix.FlashUtility.GUI.Views
             uint Result = 0;
             string PcImg = null;
             // Asks Core for the system image path. On a non-zero result the image keeps no source.
-            Result = Commands.GetImageResource(1, ref PcImg);//Method call
+            Result = Commands.GetImageResource(1, ref PcImg);
             if (Result == 0)
             {
                 // The Uri(string) constructor needs an absolute URI. A relative path throws
                 // UriFormatException, and a null path throws ArgumentNullException.
-                BitmapImage logo = new BitmapImage(new Uri(PcImg));//method call
+                BitmapImage logo = new BitmapImage(new Uri(PcImg));
                 frame.Source = logo;
             }
         }

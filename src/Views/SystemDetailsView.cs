@@ -26,11 +26,11 @@ namespace Torritix.FlashUtility.GUI.Views
         //Constructors
         public SystemDetailsView()
         {
-            InitializeComponent();//Method call
+            InitializeComponent();
 
             // Set after InitializeComponent. XAML bindings then resolve against the shared
             // SystemDetails view model, so all instances show the same data.
-            DataContext = _vm;//Property
+            DataContext = _vm;
         }      
       
     }

@@ -25,9 +25,9 @@ namespace Torritix.FlashUtility.GUI.Views
         //Constructors
         public UpdateView()
         {
-            InitializeComponent();//Method call
+            InitializeComponent();
 
-            this.DataContext = _vm;//Property            
+            this.DataContext = _vm;
             this.Loaded += UpdateView_Loaded;
         }
 
