@@ -129,10 +129,10 @@ namespace Torritix.FlashUtility.GUI.Views
             MainViewModel.Update.EraseCollection();
         }
 
-        private void AcceptClick2(object sender, KeyEventArgs e)
+        private void input_box_KeyDown(object sender, KeyEventArgs e)
         {
             // Enter in the input box acts like the OK button.
-            if (e.Key == Key.Return || e.Key == Key.Return) AcceptClick(sender, e);
+            if (e.Key == Key.Return) AcceptClick(sender, e);
         }
 
         private void CloseClick(object sender, RoutedEventArgs e)

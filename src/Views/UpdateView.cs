@@ -102,10 +102,10 @@ namespace Torritix.FlashUtility.GUI.Views
 
         }
 
-        private void DoCheckPassword2(object sender, KeyEventArgs e)
+        private void BiosPassword_KeyDown(object sender, KeyEventArgs e)
         {
             // Enter in the password box starts the update, as OK does.
-            if (e.Key == Key.Return || e.Key == Key.Return) OkClick(sender, e);            
+            if (e.Key == Key.Return) OkClick(sender, e);            
         }
 
         private void Torritix_ScrollViewer_ScrollChanged(object sender, ScrollChangedEventArgs e)
