@@ -606,30 +606,30 @@ namespace Torritix.FlashUtility.GUI.ViewModels
         }
         private string _localProgressDetailsHeader;
 
-        public string localInstallationCompete
+        public string localInstallationComplete
         {
             get
             {
-                if (_localInstallationCompete == null)
+                if (_localInstallationComplete == null)
                 {
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(25, ref res);
                     if (0 == rc)
                     {
-                        _localInstallationCompete = res.ToString();
+                        _localInstallationComplete = res.ToString();
                     }
 
                 }
-                return _localInstallationCompete;
+                return _localInstallationComplete;
             }
             set
             {
-                _localInstallationCompete = value;
-                RaisePropertyChanged(() => localInstallationCompete);
+                _localInstallationComplete = value;
+                RaisePropertyChanged(() => localInstallationComplete);
             }
         }
-        private string _localInstallationCompete;
+        private string _localInstallationComplete;
 
         public string localUpdateButton
         {
@@ -779,11 +779,11 @@ namespace Torritix.FlashUtility.GUI.ViewModels
         /// All message texts start as empty strings, not null, so bound text shows nothing until a
         /// message is set.
         /// </summary>
-        private string _errorgMessage = string.Empty;
+        private string _errorMessage = string.Empty;
         private string _warningMessage = string.Empty;
         private string _infoMessage = string.Empty;
         private string _confirmMessage = string.Empty;
-        private string _postUpdateErrorgMessage = string.Empty;
+        private string _postUpdateErrorMessage = string.Empty;
         private string _postUpdateWarningMessage = string.Empty;
         private string _postUpdateInfoMessage = string.Empty;
         private string _sortColumn = "Index";
@@ -795,8 +795,8 @@ namespace Torritix.FlashUtility.GUI.ViewModels
 
         public string ErrorMessage
         {
-            get { return _errorgMessage; }
-            set { _errorgMessage = value; RaisePropertyChanged(() => ErrorMessage); }
+            get { return _errorMessage; }
+            set { _errorMessage = value; RaisePropertyChanged(() => ErrorMessage); }
         }
         public string WarningMessage
         {
@@ -815,8 +815,8 @@ namespace Torritix.FlashUtility.GUI.ViewModels
         }
         public string PostUpdateErrorMessage
         {
-            get { return _postUpdateErrorgMessage; }
-            set { _postUpdateErrorgMessage = value; RaisePropertyChanged(() => PostUpdateErrorMessage); }
+            get { return _postUpdateErrorMessage; }
+            set { _postUpdateErrorMessage = value; RaisePropertyChanged(() => PostUpdateErrorMessage); }
         }
         public string PostUpdateWarningMessage
         {
