@@ -933,8 +933,6 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                 // earlier items were already erased above, so the list stays empty.
                 if ((list != null) && (list.Count > 0))
                 {
-                    var index = 0;
-
                     foreach (ComponentInfoItem item in list)
                     {
                         // Null entries are skipped. Index is taken from the item itself, not from
@@ -944,7 +942,6 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                             var componentViewModel = new ComponentInfoViewModel(item);
                             componentViewModel.Index = item.Index;
                             results.Add(componentViewModel);
-                            index ++;
                         }
                     }
                     // The field is replaced without raising ComponentList. The
@@ -1179,16 +1176,16 @@ namespace Torritix.FlashUtility.GUI.ViewModels
 
         private void Update()
         {
-            FLASHCALLBACK_DATA FCBD;
-            var UpdateFlag = new uint();
-            var Result = new uint();        
-            FCBD = new FLASHCALLBACK_DATA();
+            FLASHCALLBACK_DATA Context;
+            uint UpdateFlag = 0;
+            uint Result = 0;
+            Context = new FLASHCALLBACK_DATA();
             var cb = new UI_CALLBACK();
-            // The lambda captures UpdateFlag, FCBD and Result in a closure, so the ref arguments
+            // The lambda captures UpdateFlag, Context and Result in a closure, so the ref arguments
             // refer to closure fields that outlive this method. Update returns at once, and the UI
             // thread is not blocked while the flash runs. A new Thread is a foreground thread by
             // default, so the process stays alive until RunUpdate returns.
-            Thread updateThread = new Thread(() => RunUpdate(ref UpdateFlag, cb, ref FCBD, ref Result));
+            Thread updateThread = new Thread(() => RunUpdate(ref UpdateFlag, cb, ref Context, ref Result));
             updateThread.Start();
         }
         private string _installStatus = string.Empty;
