@@ -44,7 +44,7 @@ namespace Torritix.FlashUtility.GUI
             {
                 // Reading ApiCommand creates it before any resources are read. Any exception is
                 // swallowed so that startup continues.
-                var h = MainViewModel.ApiCommand;
+                _ = MainViewModel.ApiCommand;
             }
             catch
             {

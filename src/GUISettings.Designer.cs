@@ -47,7 +47,6 @@ namespace Torritix.FlashUtility.GUI {
         /// </summary>
         private void OnSettingValueChanging(object sender, System.Configuration.SettingChangingEventArgs e) 
         {
-            object o = e.NewValue;
         }
 
         /// <summary>

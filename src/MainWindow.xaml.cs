@@ -93,7 +93,7 @@ namespace Torritix.FlashUtility.GUI
            MainViewModel.Update.Header_Enabled = false;
            MainViewModel.Update.CommandSettings_Enabled = false;
 
-           Result = Commands.FlashProcessDispatcher(ref UpdateFlag, (UI_CALLBACK_WRAPPER)Callback, ref Context);
+           Result = Commands.FlashProcessDispatcher(ref UpdateFlag, Callback, ref Context);
            // Must come after the dispatcher, which can change UpdateFlag through its ref
            // parameter; the options shown follow the returned value.
            ProcessFlag(ref UpdateFlag);
