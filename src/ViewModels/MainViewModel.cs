@@ -388,7 +388,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     // caller.
                     try
                     {
-                        App.Current.Shutdown(2);
+                        App.Current.Shutdown((int)App.ReturnCodes.FatalError);
                     }
                     catch (Exception)
                     {

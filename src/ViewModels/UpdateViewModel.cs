@@ -284,7 +284,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(9, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localEnterPassword = res.ToString();
                     }
@@ -310,7 +310,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(19, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localOnOpenWarningLabel = res.ToString();
                     }
@@ -336,7 +336,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(30, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localOnOpenWarning = res.ToString();
                     }
@@ -361,7 +361,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(2, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localFlashUtilityHeader = res.ToString();                        
                     }
@@ -393,7 +393,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(3, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localFlashUtilityDescription = res.ToString();
                     }
@@ -417,7 +417,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                         String res = null;
                         UInt32 rc = 0;
                         rc = Commands.GetStringResource(42, ref res);
-                        if (0 == rc)
+                        if (rc == (uint)ApplicationExitCode.Success)
                         {
                             _localBitLockerSuspend = res.ToString();
                         }
@@ -441,7 +441,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(19, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localWarningLabel = res.ToString();
                     }
@@ -465,7 +465,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(30, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localFlashUtilityPreUpdateWarning = res.ToString();
                     }
@@ -490,7 +490,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(20, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localUpdateStatus = res.ToString();
                     }
@@ -515,7 +515,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(21, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localPayloadNameHeader = res.ToString();
                     }
@@ -540,7 +540,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(2147483657, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localNewVersionHeader = res.ToString();
                     }
@@ -565,7 +565,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(23, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localInstalledVersionHeader = res.ToString();
                     }
@@ -590,7 +590,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(24, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localProgressDetailsHeader = res.ToString();
                     }
@@ -615,7 +615,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(25, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localInstallationComplete = res.ToString();
                     }
@@ -640,7 +640,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(12, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localUpdateButton = res.ToString();
                     }
@@ -665,7 +665,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(13, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localSystemRestartButton = res.ToString();
                     }
@@ -690,7 +690,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(14, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localExitButton = res.ToString();
                     }
@@ -726,7 +726,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     // ". When the lookup fails, the concatenated text is discarded and the field
                     // stays null.
                     res = string.Concat(res, ' ');
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localWarningLabelWithSpace = res.ToString();
                     }
@@ -759,7 +759,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
                     String res = null;
                     UInt32 rc = 0;
                     rc = Commands.GetStringResource(27, ref res);
-                    if (0 == rc)
+                    if (rc == (uint)ApplicationExitCode.Success)
                     {
                         _localAcceptButton = res.ToString();
                     }
@@ -993,7 +993,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
             // exit code 0, so the flag, not the exit code, tells exit apart from restart.
             UInt32 exit_flag = 258;
             Commands.SetUIExitFlag(exit_flag);
-            Application.Current.Shutdown(0);            
+            Application.Current.Shutdown((int)App.ReturnCodes.Normal);            
         }
 
         private DelegateCommand _restartCmd;
@@ -1028,7 +1028,7 @@ namespace Torritix.FlashUtility.GUI.ViewModels
             // The flag is recorded before Shutdown, so it is already in place when the application
             // exits.
             Commands.SetUIExitFlag(exit_flag);
-            Application.Current.Shutdown(0);
+            Application.Current.Shutdown((int)App.ReturnCodes.Normal);
             
         }
 

@@ -30,7 +30,7 @@ namespace Torritix.FlashUtility.GUI.Views
 
                     Result = Core.Commands.GetCommandLineOptions(ref commandOptions);
 
-                    if (Result == 0)
+                    if (Result == (uint)Core.ApplicationExitCode.Success)
                     {
                         input = commandOptions;
                     }
@@ -110,7 +110,7 @@ namespace Torritix.FlashUtility.GUI.Views
             Settings = null;
 
             // Options that Core rejects keep the window open, and no update starts.
-            if (Result != 0)
+            if (Result != (uint)Core.ApplicationExitCode.Success)
             {
                 App.ShowWindowAlert("localApplicationActionError", MessageBoxImage.Error);
                 return;

@@ -51,7 +51,7 @@ namespace Torritix.FlashUtility.GUI.Views
             string PcImg = null;
             // Asks Core for the system image path. On a non-zero result the image keeps no source.
             Result = Commands.GetImageResource(1, ref PcImg);
-            if (Result == 0)
+            if (Result == (uint)ApplicationExitCode.Success)
             {
                 // The Uri(string) constructor needs an absolute URI. A relative path throws
                 // UriFormatException, and a null path throws ArgumentNullException.
