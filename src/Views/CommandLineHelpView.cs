@@ -11,7 +11,7 @@ namespace Torritix.FlashUtility.GUI.Views
 
         #region private CommandLineHelpViewModel VM
         private CommandLineHelpViewModel _vm = MainViewModel.CommandLine;
-        #endregion private UpdateViewModel VM
+        #endregion private CommandLineHelpViewModel VM
 
         //Constructors
         public CommandLineHelpView()

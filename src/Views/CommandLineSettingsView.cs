@@ -48,7 +48,7 @@ namespace Torritix.FlashUtility.GUI.Views
 
         #region private CommandLineSettingsViewModel VM
         private CommandLineSettingsViewModel _vm = MainViewModel.CommandLineSettings;
-        #endregion private UpdateViewModel VM
+        #endregion private CommandLineSettingsViewModel VM
 
         //Constructors
         public CommandLineSettingsView()
